@@ -566,8 +566,7 @@ namespace SumatorZK
 			this.myResultGrid.Size = new System.Drawing.Size(624, 277);
 			this.myResultGrid.TabIndex = 2;
 			this.myResultGrid.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
-			this.dataGridTableStyle2,
-			this.dataGridTableStyle1});
+			this.dataGridTableStyle2});
 			this.myResultGrid.TabStop = false;
 			this.myResultGrid.KeyDown += new System.Windows.Forms.KeyEventHandler(this.MyResultGridKeyDown);
 			this.myResultGrid.MouseClick += new System.Windows.Forms.MouseEventHandler(this.MyResultGridMouseClick);
