@@ -1235,6 +1235,7 @@ namespace SumatorZK
 						fullDocument.Table.Columns.Add(new DataColumn("w_OdbiorcaId", typeof (System.Int32)));
 						fullDocument.Table.Columns.Add(new DataColumn("w_DokId", typeof (System.Int32)));
 						fullDocument.Table.Columns.Add(new DataColumn("w_Uwagi", typeof (System.String)));
+						fullDocument.Table.Columns.Add(new DataColumn("dok_NrPelnyOryg", typeof (System.String)));
 						
 						foreach(string strFileName in myOpenFileDialog.FileNames)
 						{
@@ -1921,10 +1922,10 @@ namespace SumatorZK
 			}
 			myResultGrid.dataView = null;
 			myResultGrid.DataSource = PobierzDane();
-			myResultGrid.SafeSelect("dok_Id", selId.ToString());
 			Filtruj();
 			// SortedColumn is 1-based, while the menu items are 0-based.
 			SortList(mnUporzadkuj.DropDownItems[myResultGrid.SortedColumn - 1], null);
+			myResultGrid.SafeSelect("dok_Id", selId.ToString());
 			m_bProcessing = false;
 			lWait.Visible = false;
 			this.Refresh();
