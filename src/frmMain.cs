@@ -1003,6 +1003,24 @@ namespace SumatorZK
 		
 		void FrmMainFormClosed(object sender, FormClosedEventArgs e)
 		{
+			// The layout is saved once the list was formatted, under the names FrmMainLoad and
+			// FormatujSiatke read it by, in the order of the grid's columns.
+			if (myResultGrid.RegisterPrefsPath != null)
+			{
+				RegistryKey sk = Registry.CurrentUser.CreateSubKey(myResultGrid.RegisterPrefsPath);
+				Rectangle bounds = (this.WindowState == FormWindowState.Normal) ? this.Bounds : this.RestoreBounds;
+				string[] columnNames = new string[] {"Column1", "Column2", "NrPelnyOryg", "Column3", "Column4", "Column5", "Column7", "Column6"};
+				sk.SetValue("State", (int) this.WindowState);
+				sk.SetValue("X", bounds.X);
+				sk.SetValue("Y", bounds.Y);
+				sk.SetValue("Width", bounds.Width);
+				sk.SetValue("Height", bounds.Height);
+				for (int i = 0; i < columnNames.Length; i++)
+				{
+					sk.SetValue(columnNames[i], myResultGrid.TableStyles[0].GridColumnStyles[i + 1].Width);
+				}
+				sk.SetValue("RowHeight", myResultGrid.RowHeight);
+			}
 			if (_connection != null)
 			{
 				if (_connection.State == ConnectionState.Open)

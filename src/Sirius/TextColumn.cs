@@ -44,7 +44,11 @@ namespace Sirius
 		protected override void Paint(Graphics g, Rectangle bounds, CurrencyManager source, int rowNum, Brush backBrush, Brush foreBrush, bool alignToRight)
 		{
 			g.FillRectangle(backBrush, bounds);
-			PaintValue(g, bounds, ((DataRowView) source.List[rowNum]).Row[ListNumber], foreBrush);
+			// The grid may still paint a row the view has just lost.
+			if (rowNum < source.Count)
+			{
+				PaintValue(g, bounds, ((DataRowView) source.List[rowNum]).Row[ListNumber], foreBrush);
+			}
 		}
 	}
 
