@@ -28,8 +28,7 @@ namespace SumatorZK
 		}
 
 		/// <summary>
-		/// Pole z etykietą w kolejnym wierszu okna; pola liczbowe przyjmują tylko cyfry, wartość
-		/// liczbę z przecinkiem, a pola tekstowe nie przyjmują znaków psujących wyrażenie filtru.
+		/// Pole (z etykietą, jeśli podana) w kolejnym wierszu okna.
 		/// </summary>
 		private void AddField(string A_strLabel, int A_iLabelLeft, Control A_Control, int A_iLeft, int A_iRow)
 		{
@@ -44,26 +43,6 @@ namespace SumatorZK
 			A_Control.Location = new System.Drawing.Point(A_iLeft, 14 + A_iRow * 27);
 			A_Control.TabIndex = this.Controls.Count;
 			this.Controls.Add(A_Control);
-			TextBox textBox = A_Control as TextBox;
-			if (textBox == null)
-			{
-				return;
-			}
-			textBox.Enter += new System.EventHandler(ControlTools.TextBox_Enter);
-			if (textBox == txtNumerOd || textBox == txtNumerDo)
-			{
-				textBox.KeyPress += new KeyPressEventHandler(ControlTools.Long_KeyPress);
-				textBox.Leave += new System.EventHandler(ControlTools.Long_Leave);
-			}
-			else if (textBox == txtWartosc)
-			{
-				textBox.KeyPress += new KeyPressEventHandler(ControlTools.Double_KeyPress);
-				textBox.Leave += new System.EventHandler(ControlTools.Double_Leave);
-			}
-			else
-			{
-				textBox.KeyPress += new KeyPressEventHandler(ControlTools.TextBox_KeyPress);
-			}
 		}
 
 		private void InitializeComponent()
@@ -99,6 +78,25 @@ namespace SumatorZK
 			this.txtKontrahent.Size = new System.Drawing.Size(230, 20);
 			this.txtNIP.Size = new System.Drawing.Size(230, 20);
 			this.txtUwagi.Size = new System.Drawing.Size(230, 20);
+			// 
+			// pola numerów przyjmują tylko cyfry, wartość liczbę z przecinkiem, a pola tekstowe nie
+			// przyjmują znaków psujących wyrażenie filtru
+			// 
+			foreach (TextBox txt in new TextBox[] { this.txtNumerOd, this.txtNumerDo, this.txtNumerOryg, this.txtKontrahent, this.txtNIP, this.txtWartosc, this.txtUwagi })
+			{
+				txt.Enter += new System.EventHandler(ControlTools.TextBox_Enter);
+			}
+			foreach (TextBox txt in new TextBox[] { this.txtNumerOd, this.txtNumerDo })
+			{
+				txt.KeyPress += new KeyPressEventHandler(ControlTools.Long_KeyPress);
+				txt.Leave += new System.EventHandler(ControlTools.Long_Leave);
+			}
+			this.txtWartosc.KeyPress += new KeyPressEventHandler(ControlTools.Double_KeyPress);
+			this.txtWartosc.Leave += new System.EventHandler(ControlTools.Double_Leave);
+			foreach (TextBox txt in new TextBox[] { this.txtNumerOryg, this.txtKontrahent, this.txtNIP, this.txtUwagi })
+			{
+				txt.KeyPress += new KeyPressEventHandler(ControlTools.TextBox_KeyPress);
+			}
 			// 
 			// cmbWartosc: operator porównania stawiany przed wartością
 			// 

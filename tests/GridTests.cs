@@ -124,16 +124,18 @@ namespace SumatorZK.Tests
 			{
 				form.Bounds = new Rectangle(40, 50, 900, 420);
 				form.Grid.TableStyles[0].GridColumnStyles[4].Width = 222;
+				form.Grid.RowHeight = 30;
 				form.Click("mnZakoncz");
 				Assert.False(form.Visible);
 				object connection = form.Field<object>("_connection");
 				Assert.Equal(System.Data.ConnectionState.Closed, connection.GetType().GetProperty("State").GetValue(connection));
 			}
 			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\FENVEREN\SumatorZK\ListaDokumentow");
-			Assert.Equal(new object[] { 0, 40, 50, 900, 420, 222, 70 }, new[] { "State", "X", "Y", "Width", "Height", "Column3", "Column1" }.Select(n => key.GetValue(n)));
+			Assert.Equal(new object[] { 0, 40, 50, 900, 420, 222, 70, 30 }, new[] { "State", "X", "Y", "Width", "Height", "Column3", "Column1", "RowHeight" }.Select(n => key.GetValue(n)));
 			using (TestMain form = TestMain.Open())
 			{
 				Assert.Equal(222, form.Grid.TableStyles[0].GridColumnStyles[4].Width);
+				Assert.Equal(30, form.Grid.RowHeight);
 			}
 		}
 	}
