@@ -162,33 +162,31 @@ namespace SumatorZK.Tests
 			Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "subiekt.sql")));
 		}
 
-		public static void Execute(string sql)
+		static T Run<T>(string sql, Func<NpgsqlCommand, T> run)
 		{
 			using (NpgsqlConnection connection = new NpgsqlConnection(ConfigurationManager.AppSettings["Database"]))
 			using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
 			{
 				connection.Open();
-				command.ExecuteNonQuery();
+				return run(command);
 			}
+		}
+
+		public static void Execute(string sql)
+		{
+			Run(sql, command => command.ExecuteNonQuery());
 		}
 
 		public static object Scalar(string sql)
 		{
-			using (NpgsqlConnection connection = new NpgsqlConnection(ConfigurationManager.AppSettings["Database"]))
-			using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
-			{
-				connection.Open();
-				return command.ExecuteScalar();
-			}
+			return Run(sql, command => command.ExecuteScalar());
 		}
 
 		public static List<string> Column(string sql)
 		{
-			List<string> values = new List<string>();
-			using (NpgsqlConnection connection = new NpgsqlConnection(ConfigurationManager.AppSettings["Database"]))
-			using (NpgsqlCommand command = new NpgsqlCommand(sql, connection))
+			return Run(sql, command =>
 			{
-				connection.Open();
+				List<string> values = new List<string>();
 				using (NpgsqlDataReader reader = command.ExecuteReader())
 				{
 					while (reader.Read())
@@ -196,8 +194,8 @@ namespace SumatorZK.Tests
 						values.Add(reader.IsDBNull(0) ? null : reader.GetValue(0).ToString());
 					}
 				}
-			}
-			return values;
+				return values;
+			});
 		}
 
 		/// <summary>Stores the plug-in's parameters as frmParametry does: categories by name and "1" flags.</summary>
