@@ -1396,10 +1396,11 @@ namespace SumatorZK
 					docFilesList.Clear();
 				}
 
-				if (m_bIdentByNIP)
+				if (m_bIdentByNIP && !A_bFromFiles && !selectCustomer)
 				{
-					// In NIP mode the rows are filtered by tax number. Several recipient ids can
-					// share one NIP, so a single recipient id must be chosen for the new order.
+					// In NIP mode ticked database rows are filtered by tax number. Several
+					// recipient ids can share one NIP, so a single recipient id must be chosen for
+					// the new order. Files and a picked customer hold recipient ids instead.
 					fullDocument.RowFilter = "w_NIP = '" + customersList[l].ToString() + "'";
 					int id = 0;
 					if (m_bSumToOldest)

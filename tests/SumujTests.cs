@@ -36,6 +36,30 @@ namespace SumatorZK.Tests
 			return TestMain.Answering(() => form.Click(menuItem), answers).ToArray();
 		}
 
+		/// <summary>Answers the open-file dialog with the named files of the user data folder.</summary>
+		static System.Action<Form> Choose(params string[] names)
+		{
+			return f =>
+			{
+				System.Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+				all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+				all(f).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = string.Join(" ", names.Select(n => "\"" + n + "\""));
+				all(f).OfType<Button>().First(b => b.Text == "Open").PerformClick();
+			};
+		}
+
+		/// <summary>Leaves the backup files of the ticked orders by making their delete-originals merge fail.</summary>
+		static string[] FailedMergeFiles(TestMain form, params string[] numbers)
+		{
+			Db.Execute("ALTER TABLE dok__Dokument ADD CONSTRAINT test_fails CHECK (dok_KatId <> 3)");
+			form.Tick(numbers);
+			string[] messages = Merge(form, "mnSumuj");
+			Db.Execute("ALTER TABLE dok__Dokument DROP CONSTRAINT test_fails");
+			Assert.Single(messages);
+			Assert.Contains("test_fails", messages[0]);
+			return Directory.GetFiles(ControlTools.GetUserDataPath(), "*.xml").Select(Path.GetFileName).OrderBy(n => n).ToArray();
+		}
+
 		[Fact]
 		public void SumujMakesOneOrderPerCustomerInTheCollectiveCategoryAndTagsTheOriginals()
 		{
@@ -95,6 +119,40 @@ namespace SumatorZK.Tests
 		}
 
 		[Fact]
+		public void ByNipFilesAndAPickedCustomerAreMergedByRecipient()
+		{
+			Db.Reload();
+			Db.Parameters("", "Zbiorcze", delete: true, byNip: true);
+			string[] positions1 = Positions("dok_Id = 1"), positions3 = Positions("dok_Id = 3");
+			using (TestMain form = TestMain.Open())
+			{
+				form.Period(9);
+				// A failed merge stops at its first customer, so each customer's files come from one.
+				FailedMergeFiles(form, "ZK 1", "ZK 2");
+				string[] files = FailedMergeFiles(form, "ZK 3", "ZK 4");
+				string[] messages = Merge(form, "mnSumujFiles", Choose(files[0], files[2]));
+				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(1) + ".\nUtworzone zostało nowe zamówienie " + NewNumber(2) + "." }, messages);
+				Assert.Equal(positions1, Positions("dok_KatId = 3 AND dok_OdbiorcaId = 1"));
+				Assert.Equal(positions3, Positions("dok_KatId = 3 AND dok_OdbiorcaId = 2"));
+			}
+			Db.Reload();
+			Db.Parameters("", "Zbiorcze", group: false, byNip: true);
+			using (TestMain form = TestMain.Open())
+			{
+				form.Period(9);
+				form.Tick("ZK 1", "ZK 3");
+				string[] messages = Merge(form, "mnSumuj", f =>
+				{
+					CheckedListBox list = f.Controls.OfType<CheckedListBox>().Single();
+					list.SetItemChecked(list.Items.IndexOf("Anna Nowak (NOWAK)"), true);
+					f.AcceptButton.PerformClick();
+				});
+				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(4) + "." }, messages);
+				Assert.Equal(positions1.Concat(positions3).OrderBy(p => p), Positions("dok_KatId = 3 AND dok_OdbiorcaId = 4"));
+			}
+		}
+
+		[Fact]
 		public void SumToOldestAddsTheOtherPositionsToTheOldestOrderOfTheNip()
 		{
 			Db.Reload();
@@ -149,33 +207,16 @@ namespace SumatorZK.Tests
 		{
 			Db.Reload();
 			Db.Parameters("", "Zbiorcze", delete: true);
-			Db.Execute("ALTER TABLE dok__Dokument ADD CONSTRAINT test_fails CHECK (dok_KatId <> 3)");
 			string folder = ControlTools.GetUserDataPath();
 			using (TestMain form = TestMain.Open())
 			{
 				form.Period(9);
-				form.Tick("ZK 1", "ZK 2");
-				string[] messages = Merge(form, "mnSumuj");
-				Assert.Single(messages);
-				Assert.Contains("test_fails", messages[0]);
+				string[] files = FailedMergeFiles(form, "ZK 1", "ZK 2");
 				Assert.Equal(2L, Db.Scalar("SELECT COUNT(*) FROM dok__Dokument WHERE dok_Id IN (1, 2)"));
-				string[] files = new[] { Number(1), Number(2) }.Select(n => n.Replace('/', '_') + ".xml").ToArray();
-				Assert.Equal(files, Directory.GetFiles(folder, "*.xml").Select(Path.GetFileName).OrderBy(n => n));
-
-				Db.Execute("ALTER TABLE dok__Dokument DROP CONSTRAINT test_fails");
+				Assert.Equal(new[] { Number(1), Number(2) }.Select(n => n.Replace('/', '_') + ".xml"), files);
 				File.WriteAllText(Path.Combine(folder, "inny.xml"), "<zamowienie><pozycja/></zamowienie>");
-				System.Action<Form> choose(params string[] names)
-				{
-					return f =>
-					{
-						System.Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
-						all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
-						all(f).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = string.Join(" ", names.Select(n => "\"" + n + "\""));
-						all(f).OfType<Button>().First(b => b.Text == "Open").PerformClick();
-					};
-				}
-				Assert.Equal(new[] { "Wybrano do sumowania tylko jeden plik z dokumentem." }, Merge(form, "mnSumujFiles", choose(files[0])));
-				messages = Merge(form, "mnSumujFiles", choose(files[0], "inny.xml", files[1]));
+				Assert.Equal(new[] { "Wybrano do sumowania tylko jeden plik z dokumentem." }, Merge(form, "mnSumujFiles", Choose(files[0])));
+				string[] messages = Merge(form, "mnSumujFiles", Choose(files[0], "inny.xml", files[1]));
 				Assert.Equal(2, messages.Length);
 				Assert.Matches("^Niepoprawny format pliku .*/inny.xml$", messages[0]);
 				Assert.Equal("Utworzone zostało nowe zamówienie " + NewNumber(1) + ".", messages[1]);
