@@ -12,8 +12,9 @@ namespace SumatorZK.Tests
 	{
 		static void Mouse(TestMain form, MouseButtons button, int row, int column)
 		{
-			Rectangle cell = form.Grid.GetCellBounds(row, column);
-			MouseEventArgs e = new MouseEventArgs(button, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+			// Row -1 is the column's header, just above the first row.
+			Rectangle cell = form.Grid.GetCellBounds(Math.Max(row, 0), column);
+			MouseEventArgs e = new MouseEventArgs(button, 1, cell.X + cell.Width / 2, (row < 0) ? cell.Y - 4 : cell.Y + cell.Height / 2, 0);
 			foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
 			{
 				typeof(DataGrid).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.Grid, new object[] { e });
@@ -75,6 +76,12 @@ namespace SumatorZK.Tests
 				form.Click("mnWartosc");
 				Assert.Equal(new[] { "615,00", "184,50", "184,50", "147,60", "49,20" }, form.Shown("dok_WartBrutto").Select(v => decimal.Parse(v).ToString("0.00")));
 				Assert.Equal(new[] { "&6 Wartość", "&Malejąco" }, Checked(form));
+				Mouse(form, MouseButtons.Left, -1, 5);
+				Assert.Equal(new[] { "&5 NIP", "&Rosnąco" }, Checked(form));
+				Assert.Equal(new[] { "", "526-000-12-46", "526-000-12-46", "777-000-23-45", "777-000-23-45" }, form.Shown("adrh_NIP"));
+				Mouse(form, MouseButtons.Left, -1, 5);
+				Assert.Equal(new[] { "&5 NIP", "&Malejąco" }, Checked(form));
+				Assert.Equal("777-000-23-45", form.Shown("adrh_NIP")[0]);
 			}
 		}
 

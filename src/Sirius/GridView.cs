@@ -6,7 +6,7 @@ namespace Sirius
 {
 	/// <summary>
 	/// DataGrid over one DataView. Sorting goes through code: SortedColumn (1-based, counting the
-	/// columns that have a header) and SortAscent, applied by MakeSort.
+	/// columns that have a header) and SortAscent, applied by MakeSort; a header click sets them.
 	/// </summary>
 	public class GridView : DataGrid
 	{
@@ -68,6 +68,27 @@ namespace Sirius
 			{
 				SortChanged(this, EventArgs.Empty);
 			}
+		}
+
+		/// <summary>A left click on a column's header sorts by it; a second click turns the direction round.</summary>
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			DataGrid.HitTestInfo hit = HitTest(e.X, e.Y);
+			if (e.Button == MouseButtons.Left && hit.Type == DataGrid.HitTestType.ColumnHeader && TableStyles[0].GridColumnStyles[hit.Column].HeaderText.Length > 0)
+			{
+				int n = 0;
+				for (int i = 0; i <= hit.Column; i++)
+				{
+					if (TableStyles[0].GridColumnStyles[i].HeaderText.Length > 0)
+					{
+						n++;
+					}
+				}
+				SortAscent = (n != SortedColumn) || !SortAscent;
+				SortedColumn = n;
+				MakeSort();
+			}
+			base.OnMouseDown(e);
 		}
 
 		/// <summary>Makes the row holding that value in that column current, if there is one.</summary>
