@@ -48,6 +48,17 @@ namespace SumatorZK.Tests
 			};
 		}
 
+		/// <summary>Answers the stand-in's customer list by ticking that customer.</summary>
+		static System.Action<Form> Pick(string customer)
+		{
+			return f =>
+			{
+				CheckedListBox list = f.Controls.OfType<CheckedListBox>().Single();
+				list.SetItemChecked(list.Items.IndexOf(customer), true);
+				f.AcceptButton.PerformClick();
+			};
+		}
+
 		/// <summary>Leaves the backup files of the ticked orders by making their delete-originals merge fail.</summary>
 		static string[] FailedMergeFiles(TestMain form, params string[] numbers)
 		{
@@ -90,12 +101,7 @@ namespace SumatorZK.Tests
 			{
 				form.Period(9);
 				form.Tick("ZK 1", "ZK 3", "ZK 4");
-				string[] messages = Merge(form, "mnSumuj", f =>
-				{
-					CheckedListBox list = f.Controls.OfType<CheckedListBox>().Single();
-					list.SetItemChecked(list.Items.IndexOf("Anna Nowak (NOWAK)"), true);
-					f.AcceptButton.PerformClick();
-				});
+				string[] messages = Merge(form, "mnSumuj", Pick("Anna Nowak (NOWAK)"));
 				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(4) + "." }, messages);
 				Assert.Equal(NewNumber(4) + "|pilne - ZAM/101;odbiór osobisty - " + Number(3) + ";FG/7|Jan Kowalski|6|947.10", NewOrder(4));
 				Assert.Equal(1L, Db.Scalar("SELECT COUNT(*) FROM dok__Dokument WHERE dok_KatId = 3"));
@@ -141,12 +147,7 @@ namespace SumatorZK.Tests
 			{
 				form.Period(9);
 				form.Tick("ZK 1", "ZK 3");
-				string[] messages = Merge(form, "mnSumuj", f =>
-				{
-					CheckedListBox list = f.Controls.OfType<CheckedListBox>().Single();
-					list.SetItemChecked(list.Items.IndexOf("Anna Nowak (NOWAK)"), true);
-					f.AcceptButton.PerformClick();
-				});
+				string[] messages = Merge(form, "mnSumuj", Pick("Anna Nowak (NOWAK)"));
 				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(4) + "." }, messages);
 				Assert.Equal(positions1.Concat(positions3).OrderBy(p => p), Positions("dok_KatId = 3 AND dok_OdbiorcaId = 4"));
 			}
