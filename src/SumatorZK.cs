@@ -36,6 +36,7 @@ namespace SumatorZK
 			frmMain zestawienie = new frmMain((Connection)pZestawienieComDane.Connection, pZestawienieComDane.PersonelIdentyfikator);
 			// Modal: blocks until the window is closed.
 			zestawienie.ShowDialog();
+			zestawienie.Dispose();
 		}
 
 		#endregion

@@ -689,7 +689,7 @@ namespace SumatorZK
 					if (index >= 0) 
 					{
 						sqlPassword = originalConnectionString.Substring(appIndex, index - appIndex);
-						sqlPassword.Trim();
+						sqlPassword = sqlPassword.Trim();
 					}
 				} 
 				else 
@@ -707,7 +707,7 @@ namespace SumatorZK
 						if (index >= 0) 
 						{
 							sqlLogin = originalConnectionString.Substring(appIndex, index - appIndex);
-							sqlLogin.Trim();
+							sqlLogin = sqlLogin.Trim();
 						}
 					}
 				}
@@ -720,7 +720,7 @@ namespace SumatorZK
 					if (index >= 0) 
 					{
 						databaseName = originalConnectionString.Substring(appIndex, index - appIndex);
-						databaseName.Trim();
+						databaseName = databaseName.Trim();
 					}
 				}
 				
@@ -732,7 +732,7 @@ namespace SumatorZK
 					if (index >= 0) 
 					{
 						serverName = originalConnectionString.Substring(appIndex, index - appIndex);
-						serverName.Trim();
+						serverName = serverName.Trim();
 					}
 				}
 
@@ -782,10 +782,10 @@ namespace SumatorZK
 				_connection = new OleDbConnection(originalConnectionString);
 				m_strPersonelIdentyfikator = A_strPersonelIdentyfikator;
 			}
-			catch(System.Exception)
+			catch(System.Exception ex)
 			{
 				m_bLoadError = true;
-				System.Windows.Forms.MessageBox.Show(this, errMsg, errTitle);
+				System.Windows.Forms.MessageBox.Show(this, (errMsg.Length > 0) ? errMsg : ex.Message, errTitle);
 			}
 		}
 		#endregion
@@ -992,6 +992,7 @@ namespace SumatorZK
 					}
 				    loc = "24";
 				}
+				sk.Close();
 				loc = "25";
 			}
 			catch(Exception ex) 
@@ -1020,6 +1021,7 @@ namespace SumatorZK
 					sk.SetValue(columnNames[i], myResultGrid.TableStyles[0].GridColumnStyles[i + 1].Width);
 				}
 				sk.SetValue("RowHeight", myResultGrid.RowHeight);
+				sk.Close();
 			}
 			if (_connection != null)
 			{
@@ -1259,15 +1261,14 @@ namespace SumatorZK
 						{
 							xmlDS.Clear();
 							xmlDS.Tables.Clear();
-							xmlDS.ReadXml(strFileName, XmlReadMode.ReadSchema);
 							orderDocument.Table.Clear();
 							
 							try
 							{
+								xmlDS.ReadXml(strFileName, XmlReadMode.ReadSchema);
 								// The table is copied so that the xmlDS.Clear() for the next file
 								// cannot empty the rows already being read.
 								orderDocument.Table = xmlDS.Tables["dokument"].Copy();
-								docFilesList.Add(strFileName);
 								
 								fullDocument.Table.BeginLoadData();
 								
@@ -1294,6 +1295,8 @@ namespace SumatorZK
 								}
 								
 								fullDocument.Table.EndLoadData();
+								// Only a file read in full is deleted after the merge.
+								docFilesList.Add(strFileName);
 								
 								// A file is taken to belong to one customer, so only its first
 								// row's recipient is added to the customer list.
@@ -1784,7 +1787,7 @@ namespace SumatorZK
 										}
 										
 										int status = -1, tmp = 7;
-										int.TryParse(newSuDocument.StatusDokumentu.ToString(), out status);
+										status = (int) newSuDocument.StatusDokumentu;
 										foreach (InsERT.SuPozycja pozycja in newSuDocument.Pozycje)
 										{
 											double stan = 0, wymaga = 0;
@@ -2389,6 +2392,10 @@ namespace SumatorZK
 			{
 				gv.RowHeight = a;
 			}
+			if (registryKey != null)
+			{
+				registryKey.Close();
+			}
 
 			ts1.AllowSorting = false;
 			ts1.AlternatingBackColor = Color.FromArgb(240, 240, 240);
@@ -2439,29 +2446,30 @@ namespace SumatorZK
 					strFilter += " AND (dok_DataWyst <= '" + m_Filter.dtpDataDo.Value.ToShortDateString() + "')";
 				}
 				
-				if (m_Filter.txtNumerOd.Text.Trim().Length > 0)
+				int tmpNumer;
+				if (int.TryParse(m_Filter.txtNumerOd.Text.Trim(), out tmpNumer))
 				{
-					strFilter += " AND (dok_Nr >= " + m_Filter.txtNumerOd.Text.Trim() + ")";
+					strFilter += " AND (dok_Nr >= " + tmpNumer + ")";
 				}
 				
-				if (m_Filter.txtNumerDo.Text.Trim().Length > 0)
+				if (int.TryParse(m_Filter.txtNumerDo.Text.Trim(), out tmpNumer))
 				{
-					strFilter += " AND (dok_Nr <= " + m_Filter.txtNumerDo.Text.Trim() + ")";
+					strFilter += " AND (dok_Nr <= " + tmpNumer + ")";
 				}
 				
 				if (m_Filter.txtNumerOryg.Text.Trim().Length > 0)
 				{
-					strFilter += " AND (dok_NrPelnyOryg LIKE '%" + m_Filter.txtNumerOryg.Text.Trim() + "%')";
+					strFilter += " AND (dok_NrPelnyOryg LIKE '%" + m_Filter.txtNumerOryg.Text.Trim().Replace("'", "''") + "%')";
 				}
 				
 				if (m_Filter.txtKontrahent.Text.Trim().Length > 0)
 				{
-					strFilter += " AND (adrh_Nazwa LIKE '%" + m_Filter.txtKontrahent.Text.Trim() + "%')";
+					strFilter += " AND (adrh_Nazwa LIKE '%" + m_Filter.txtKontrahent.Text.Trim().Replace("'", "''") + "%')";
 				}
 				
 				if (m_Filter.txtNIP.Text.Trim().Length > 0)
 				{
-					strFilter += " AND (adrh_NIP LIKE '%" + m_Filter.txtNIP.Text.Trim() + "%')";
+					strFilter += " AND (adrh_NIP LIKE '%" + m_Filter.txtNIP.Text.Trim().Replace("'", "''") + "%')";
 				}
 				
 				double tmpWartosc;
@@ -2474,7 +2482,7 @@ namespace SumatorZK
 				
 				if (m_Filter.txtUwagi.Text.Trim().Length > 0)
 				{
-					strFilter += " AND (dok_Uwagi LIKE '%" + m_Filter.txtUwagi.Text.Trim() + "%')";
+					strFilter += " AND (dok_Uwagi LIKE '%" + m_Filter.txtUwagi.Text.Trim().Replace("'", "''") + "%')";
 				}
 				
 				if (m_Filter.cmbZsumowane.Text.Trim().Length > 0)

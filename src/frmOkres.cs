@@ -77,6 +77,8 @@ namespace SumatorZK
                 this.dtpMiesiac.Visible = false;
                 this.dtpDateFrom.Value = m_dtDateFrom;
                 this.dtpDateTo.Value = m_dtDateTo;
+                // Set again: a start later than the first end was held back to it.
+                this.dtpDateFrom.Value = m_dtDateFrom;
             };
         }       //FrmOkresLoad
         //Zmiana Data od

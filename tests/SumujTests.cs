@@ -216,14 +216,21 @@ namespace SumatorZK.Tests
 				Assert.Equal(2L, Db.Scalar("SELECT COUNT(*) FROM dok__Dokument WHERE dok_Id IN (1, 2)"));
 				Assert.Equal(new[] { Number(1), Number(2) }.Select(n => n.Replace('/', '_') + ".xml"), files);
 				File.WriteAllText(Path.Combine(folder, "inny.xml"), "<zamowienie><pozycja/></zamowienie>");
+				File.WriteAllText(Path.Combine(folder, "urwany.xml"), "<zamowienie><pozycja>");
+				// A backup without one of the columns read.
+				System.Data.DataSet backup = new System.Data.DataSet();
+				backup.ReadXml(Path.Combine(folder, files[1]), System.Data.XmlReadMode.ReadSchema);
+				backup.Tables["dokument"].Columns.Remove("w_Rabat");
+				backup.WriteXml(Path.Combine(folder, "bez_rabatu.xml"), System.Data.XmlWriteMode.WriteSchema);
 				Assert.Equal(new[] { "Wybrano do sumowania tylko jeden plik z dokumentem." }, Merge(form, "mnSumujFiles", Choose(files[0])));
-				string[] messages = Merge(form, "mnSumujFiles", Choose(files[0], "inny.xml", files[1]));
-				Assert.Equal(2, messages.Length);
+				string[] messages = Merge(form, "mnSumujFiles", Choose(files[0], "inny.xml", "urwany.xml", files[1], "bez_rabatu.xml"));
+				Assert.Equal(4, messages.Length);
 				Assert.Matches("^Niepoprawny format pliku .*/inny.xml$", messages[0]);
-				Assert.Equal("Utworzone zostało nowe zamówienie " + NewNumber(1) + ".", messages[1]);
+				Assert.Matches("^Niepoprawny format pliku .*/urwany.xml$", messages[1]);
+				Assert.Matches("^Niepoprawny format pliku .*/bez_rabatu.xml$", messages[2]);
+				Assert.Equal("Utworzone zostało nowe zamówienie " + NewNumber(1) + ".", messages[3]);
 				Assert.Equal(new[] { "0:1:Transport\nDowóz do klienta\n49.41.19", "1:10:", "1:5:", "2:2:czarny" }, Positions("dok_KatId = 3 AND dok_OdbiorcaId = 1"));
-				Assert.Equal(new[] { "inny.xml" }, Directory.GetFiles(folder, "*.xml").Select(Path.GetFileName));
-				File.Delete(Path.Combine(folder, "inny.xml"));
+				Assert.Equal(new[] { "bez_rabatu.xml", "inny.xml", "urwany.xml" }, Directory.GetFiles(folder, "*.xml").Select(Path.GetFileName).OrderBy(n => n));
 			}
 		}
 
@@ -251,6 +258,18 @@ namespace SumatorZK.Tests
 				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(2) + ". - Zbyt mała ilość towaru w magazynie do zrealizowania zamówienia.\n" +
 				                     "Utworzone zostało nowe zamówienie " + NewNumber(3) + "." }, messages);
 				Assert.Equal(2L, Db.Scalar("SELECT COUNT(*) FROM dok__Dokument WHERE dok_Typ <> 16"));
+			}
+
+			// With reservation the new order is in realisation and its stock is not checked.
+			Db.Reload();
+			Db.Parameters("", "Zbiorcze", createDoc: true, reserve: true, byNip: true);
+			using (TestMain form = TestMain.Open())
+			{
+				form.Period(9);
+				form.Tick("ZK 3", "ZK 4");
+				string[] messages = Merge(form, "mnSumuj", f => TestMain.Press(f, "cmdOK"));
+				string invoice = (string) Db.Scalar("SELECT dok_NrPelny FROM dok__Dokument WHERE dok_Typ = 2 AND dok_Id > 7");
+				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(2) + ". - Zrealizowane dokumentem " + invoice + "." }, messages);
 			}
 		}
 
