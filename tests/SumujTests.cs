@@ -26,6 +26,12 @@ namespace SumatorZK.Tests
 			return (string) Db.Scalar("SELECT dok_NrPelny FROM dok__Dokument WHERE dok_Id = " + id);
 		}
 
+		/// <summary>The invoice issued by the test; documents 1 to 7 are the demo data's.</summary>
+		static string Invoice()
+		{
+			return (string) Db.Scalar("SELECT dok_NrPelny FROM dok__Dokument WHERE dok_Typ = 2 AND dok_Id > 7");
+		}
+
 		static string NewNumber(int customer)
 		{
 			return NewOrder(customer).Split('|')[0];
@@ -244,8 +250,7 @@ namespace SumatorZK.Tests
 				form.Period(9);
 				form.Tick("ZK 1", "ZK 2");
 				string[] messages = Merge(form, "mnSumuj", f => TestMain.Press(f, "cmdOK"));
-				string invoice = (string) Db.Scalar("SELECT dok_NrPelny FROM dok__Dokument WHERE dok_Typ = 2 AND dok_Id > 7");
-				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(1) + ". - Zrealizowane dokumentem " + invoice + "." }, messages);
+				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(1) + ". - Zrealizowane dokumentem " + Invoice() + "." }, messages);
 				Assert.Equal(Positions("dok_KatId = 3"), Positions("dok_Typ = 2 AND dok_Id > 7"));
 
 				// Segregator: 2 in the host's warehouse (100 in the other); the second order's dialog is cancelled.
@@ -268,8 +273,7 @@ namespace SumatorZK.Tests
 				form.Period(9);
 				form.Tick("ZK 3", "ZK 4");
 				string[] messages = Merge(form, "mnSumuj", f => TestMain.Press(f, "cmdOK"));
-				string invoice = (string) Db.Scalar("SELECT dok_NrPelny FROM dok__Dokument WHERE dok_Typ = 2 AND dok_Id > 7");
-				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(2) + ". - Zrealizowane dokumentem " + invoice + "." }, messages);
+				Assert.Equal(new[] { "Utworzone zostało nowe zamówienie " + NewNumber(2) + ". - Zrealizowane dokumentem " + Invoice() + "." }, messages);
 			}
 		}
 
