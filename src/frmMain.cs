@@ -659,10 +659,10 @@ namespace SumatorZK
 			InitializeComponent();
 			InsERT.GT gt = null;
 			string originalConnectionString = string.Empty;
-			string s = "Initial Catalog=";
-			string s1 = "Password=";
-			string s2 = "User ID=";
-			string s3 = "Data Source=";
+			string catalogKey = "Initial Catalog=";
+			string passwordKey = "Password=";
+			string userKey = "User ID=";
+			string serverKey = "Data Source=";
 			bool newSecurityMode = false;
 			string databaseName = string.Empty;
 			string sqlPassword = string.Empty;
@@ -680,11 +680,11 @@ namespace SumatorZK
 				// A "Password=" entry means SQL login (mixed authentication), otherwise Windows
 				// authentication is used. Each value ends at the next ';', so an entry at the very
 				// end without a ';' is read as empty.
-				appIndex = originalConnectionString.IndexOf(s1);
+				appIndex = originalConnectionString.IndexOf(passwordKey);
 				if (appIndex >= 0) 
 				{
 					newSecurityMode = true;
-					appIndex = appIndex + s1.Length;
+					appIndex = appIndex + passwordKey.Length;
 					index = originalConnectionString.IndexOf(";", appIndex);
 					if (index >= 0) 
 					{
@@ -699,10 +699,10 @@ namespace SumatorZK
 				
 				if (newSecurityMode)
 				{
-					appIndex = originalConnectionString.IndexOf(s2);
+					appIndex = originalConnectionString.IndexOf(userKey);
 					if (appIndex >= 0) 
 					{
-						appIndex = appIndex + s2.Length;
+						appIndex = appIndex + userKey.Length;
 						index = originalConnectionString.IndexOf(";", appIndex);
 						if (index >= 0) 
 						{
@@ -712,10 +712,10 @@ namespace SumatorZK
 					}
 				}
 
-				appIndex = originalConnectionString.IndexOf(s);
+				appIndex = originalConnectionString.IndexOf(catalogKey);
 				if (appIndex >= 0) 
 				{
-					appIndex = appIndex + s.Length;
+					appIndex = appIndex + catalogKey.Length;
 					index = originalConnectionString.IndexOf(";", appIndex);
 					if (index >= 0) 
 					{
@@ -724,10 +724,10 @@ namespace SumatorZK
 					}
 				}
 				
-				appIndex = originalConnectionString.IndexOf(s3);
+				appIndex = originalConnectionString.IndexOf(serverKey);
 				if (appIndex >= 0) 
 				{
-					appIndex = appIndex + s3.Length;
+					appIndex = appIndex + serverKey.Length;
 					index = originalConnectionString.IndexOf(";", appIndex);
 					if (index >= 0) 
 					{
