@@ -1149,7 +1149,7 @@ namespace SumatorZK
 			ArrayList customersList = new ArrayList();
 			List<string> docFilesList = new List<string>();
 			string strSql = string.Empty;
-			string strDocNumers = string.Empty;
+			string strDocIds = string.Empty;
 			string message = string.Empty;
 			bool selectCustomer = false;
 			// With NIP grouping the merge key is the buyer's tax number, otherwise the recipient
@@ -1194,11 +1194,11 @@ namespace SumatorZK
 					if ((myResultGrid.dataView.Table.Rows[j]["w_IsSelect"].ToString() == "1") && 
 					    (!string.IsNullOrEmpty(myResultGrid.dataView.Table.Rows[j][strCustomerField].ToString())))
 					{
-						if (strDocNumers.Length > 0)
+						if (strDocIds.Length > 0)
 						{
-							strDocNumers += ",";
+							strDocIds += ",";
 						}
-						strDocNumers += myResultGrid.dataView.Table.Rows[j]["dok_Id"].ToString();
+						strDocIds += myResultGrid.dataView.Table.Rows[j]["dok_Id"].ToString();
 						
 						if (customersList.IndexOf(myResultGrid.dataView.Table.Rows[j][strCustomerField].ToString()) == -1)
 						{
@@ -1376,9 +1376,9 @@ namespace SumatorZK
 					strSql += " INNER JOIN adr_Historia ON dok__Dokument.dok_OdbiorcaAdreshId=adr_Historia.adrh_Id";
 				}
 				
-				// strDocNumers holds only dok_Id values from the grid, joined with commas, for
+				// strDocIds holds only dok_Id values from the grid, joined with commas, for
 				// example "15,22,31".
-				strSql += " WHERE dok_Id IN (" + strDocNumers + ")";
+				strSql += " WHERE dok_Id IN (" + strDocIds + ")";
 				// The order matters: the oldest document comes first. Sum-to-oldest uses the first
 				// row as the target, and the XML export relies on rows of one document being next
 				// to each other.
@@ -1391,7 +1391,7 @@ namespace SumatorZK
 			{
 				ArrayList alCustDocs = new ArrayList();
 				int customerId = 0;
-				int x = -1;
+				int docId = -1;
 				string strDocUwagi = string.Empty;
 
 				if (!A_bFromFiles)
@@ -1480,7 +1480,7 @@ namespace SumatorZK
 						if (m_bDeleteZr)
 						{
 							string strTxtNr = string.Empty;
-							string strTxtNr1 = string.Empty;
+							string strXmlFileName = string.Empty;
 							// Before the originals are deleted, each one is saved as its own XML
 							// file so it can be merged again later from files. A file is written
 							// when the document number changes, and the last one after the loop.
@@ -1491,19 +1491,19 @@ namespace SumatorZK
 									if (strTxtNr.Length > 0)
 									{
 										xmlDS.Tables.Add(orderDocument.Table.Copy());
-										xmlDS.WriteXml(strTxtNr1, XmlWriteMode.WriteSchema);
-										docFilesList.Add(strTxtNr1);
+										xmlDS.WriteXml(strXmlFileName, XmlWriteMode.WriteSchema);
+										docFilesList.Add(strXmlFileName);
 										xmlDS.Tables.Clear();
 									}
-									strTxtNr1 = fullDocument[n]["w_NrPelny"].ToString();
+									strXmlFileName = fullDocument[n]["w_NrPelny"].ToString();
 									// Characters not allowed in file names, such as '/', become
 									// '_'. For example "ZK 5/MAG" is saved as "ZK 5_MAG.xml".
 									char[] invChars = Path.GetInvalidFileNameChars();
 									foreach (char invChar in invChars)
 									{
-										strTxtNr1 = strTxtNr1.Replace(invChar, '_');
+										strXmlFileName = strXmlFileName.Replace(invChar, '_');
 									}
-									strTxtNr1 = ControlTools.GetUserDataPath() + strTxtNr1 + ".xml";
+									strXmlFileName = ControlTools.GetUserDataPath() + strXmlFileName + ".xml";
 									orderDocument.Table.Clear();
 								}
 								strTxtNr = fullDocument[n]["w_NrPelny"].ToString();
@@ -1526,8 +1526,8 @@ namespace SumatorZK
 							if (strTxtNr.Length > 0)
 							{
 								xmlDS.Tables.Add(orderDocument.Table.Copy());
-								xmlDS.WriteXml(strTxtNr1, XmlWriteMode.WriteSchema);
-								docFilesList.Add(strTxtNr1);
+								xmlDS.WriteXml(strXmlFileName, XmlWriteMode.WriteSchema);
+								docFilesList.Add(strXmlFileName);
 								xmlDS.Tables.Clear();
 							}
 						}                                   
@@ -1600,17 +1600,17 @@ namespace SumatorZK
 						this.Refresh();
 						if (m_bSumToOldest)
 						{
-							x = 0;
-							int.TryParse(fullDocument[n]["w_DokId"].ToString(), out x);
+							docId = 0;
+							int.TryParse(fullDocument[n]["w_DokId"].ToString(), out docId);
 							// The target document's own positions are already in it, so they are
 							// not added a second time.
-							if (x == existSumDoc)
+							if (docId == existSumDoc)
 							{
 								continue;
 							}
 						}
 						int towId = -1, vatId = 0;
-						decimal dec = 0, dec2 = 0, dec3 = 0, dec4 = 0;
+						decimal quantity = 0, discount = 0, netValue = 0, grossValue = 0;
 						string strTowarOpis = string.Empty, 
 						strTowarNazwa = string.Empty, 
 						strTowarPKWiU = string.Empty;
@@ -1653,16 +1653,16 @@ namespace SumatorZK
 							
 							newSuPozycja.Opis = strTowarOpis;
 							// Values that cannot be parsed fall back to 0.
-							decimal.TryParse(fullDocument[n]["w_IloscMag"].ToString(), out dec);
-							newSuPozycja.IloscJm = dec;
-							decimal.TryParse(fullDocument[n]["w_Rabat"].ToString(), out dec2);
-							newSuPozycja.RabatProcent = dec2;
+							decimal.TryParse(fullDocument[n]["w_IloscMag"].ToString(), out quantity);
+							newSuPozycja.IloscJm = quantity;
+							decimal.TryParse(fullDocument[n]["w_Rabat"].ToString(), out discount);
+							newSuPozycja.RabatProcent = discount;
 							int.TryParse(fullDocument[n]["w_VatId"].ToString(), out vatId);
 							newSuPozycja.VatId = vatId;
-							decimal.TryParse(fullDocument[n]["w_WartNetto"].ToString(), out dec3);
-							newSuPozycja.WartoscNettoPoRabacie = dec3;
-							decimal.TryParse(fullDocument[n]["w_WartBrutto"].ToString(), out dec4);
-							newSuPozycja.WartoscBruttoPoRabacie = dec4;
+							decimal.TryParse(fullDocument[n]["w_WartNetto"].ToString(), out netValue);
+							newSuPozycja.WartoscNettoPoRabacie = netValue;
+							decimal.TryParse(fullDocument[n]["w_WartBrutto"].ToString(), out grossValue);
+							newSuPozycja.WartoscBruttoPoRabacie = grossValue;
 						}
 					}
 					// zapisuje zamówienie
@@ -1708,14 +1708,14 @@ namespace SumatorZK
 								{
 									continue;
 								}
-								x = 0;
-								int.TryParse(alCustDocs[n].ToString(), out x);
-								if (x != 0)
+								docId = 0;
+								int.TryParse(alCustDocs[n].ToString(), out docId);
+								if (docId != 0)
 								{
 									InsERT.SuDokument tmpSuDokument = null;
-									if (m_SubiektGT.Dokumenty.Istnieje(x))
+									if (m_SubiektGT.Dokumenty.Istnieje(docId))
 									{
-										tmpSuDokument = (InsERT.SuDokument) m_SubiektGT.Dokumenty.Wczytaj(x);
+										tmpSuDokument = (InsERT.SuDokument) m_SubiektGT.Dokumenty.Wczytaj(docId);
 										if (tmpSuDokument != null)
 										{
 											if (m_bDeleteZr)
@@ -1766,23 +1766,23 @@ namespace SumatorZK
 									frmR.ShowDialog(this);
 									if (frmR.DialogResult == DialogResult.OK)
 									{
-										InsERT.SuDokument SuDokumentZaS = null;
-										bool notEnoughtGoods = false;
+										InsERT.SuDokument realizationSuDocument = null;
+										bool notEnoughGoods = false;
 										// Invoice (FS) prices are computed from net prices, and
 										// receipts from gross prices.
 										switch (frmR.Realizacja)
 										{
 											case eRealizacja.FS:
-												SuDokumentZaS = (InsERT.SuDokument) m_SubiektGT.Dokumenty.Dodaj(InsERT.SubiektDokumentEnum.gtaSubiektDokumentFS);
-												SuDokumentZaS.LiczonyOdCenNetto = true;
+												realizationSuDocument = (InsERT.SuDokument) m_SubiektGT.Dokumenty.Dodaj(InsERT.SubiektDokumentEnum.gtaSubiektDokumentFS);
+												realizationSuDocument.LiczonyOdCenNetto = true;
 												break;
 											case eRealizacja.PAi:
-												SuDokumentZaS = (InsERT.SuDokument) m_SubiektGT.Dokumenty.Dodaj(InsERT.SubiektDokumentEnum.gtaSubiektDokumentPAI);
-												SuDokumentZaS.LiczonyOdCenBrutto = true;
+												realizationSuDocument = (InsERT.SuDokument) m_SubiektGT.Dokumenty.Dodaj(InsERT.SubiektDokumentEnum.gtaSubiektDokumentPAI);
+												realizationSuDocument.LiczonyOdCenBrutto = true;
 												break;
 											case eRealizacja.PA:
-												SuDokumentZaS = (InsERT.SuDokument) m_SubiektGT.Dokumenty.Dodaj(InsERT.SubiektDokumentEnum.gtaSubiektDokumentPA);
-												SuDokumentZaS.LiczonyOdCenBrutto = true;
+												realizationSuDocument = (InsERT.SuDokument) m_SubiektGT.Dokumenty.Dodaj(InsERT.SubiektDokumentEnum.gtaSubiektDokumentPA);
+												realizationSuDocument.LiczonyOdCenBrutto = true;
 												break;
 										}
 										
@@ -1820,7 +1820,7 @@ namespace SumatorZK
 													// covered.
 													if (stockView.Count == 0)
 													{
-														notEnoughtGoods = true;
+														notEnoughGoods = true;
 														break;
 													}
 													
@@ -1831,23 +1831,23 @@ namespace SumatorZK
 													// order of 5, nothing is issued.
 													if ((stan == 0) || (stan < wymaga))
 													{
-														notEnoughtGoods = true;
+														notEnoughGoods = true;
 														break;
 													}
 												}
 											}
 										}
-										if (!notEnoughtGoods)
+										if (!notEnoughGoods)
 										{
-											SuDokumentZaS.NaPodstawie(newSuDocument.Identyfikator);
-											SuDokumentZaS.Wyswietl(false);
-											message = message + " - Zrealizowane dokumentem " + SuDokumentZaS.NumerPelny + ".";
+											realizationSuDocument.NaPodstawie(newSuDocument.Identyfikator);
+											realizationSuDocument.Wyswietl(false);
+											message = message + " - Zrealizowane dokumentem " + realizationSuDocument.NumerPelny + ".";
 										}
 										else
 										{
 											message += " - Zbyt mała ilość towaru w magazynie do zrealizowania zamówienia.";
 										}
-										SuDokumentZaS.Zamknij();
+										realizationSuDocument.Zamknij();
 									}
 								}
 							}
