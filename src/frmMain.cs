@@ -1786,8 +1786,6 @@ namespace SumatorZK
 												break;
 										}
 										
-										int status = -1, tmp = 7;
-										status = (int) newSuDocument.StatusDokumentu;
 										foreach (InsERT.SuPozycja pozycja in newSuDocument.Pozycje)
 										{
 											double stan = 0, wymaga = 0;
@@ -1796,11 +1794,11 @@ namespace SumatorZK
 											int.TryParse(pozycja.TowarId.ToString(), out towar);
 											// Stock is checked only for catalogue goods, not for
 											// one-off services or goods of kind 2. It is also
-											// skipped when the order status equals the value in
-											// tmp.
+											// skipped when the order is in realisation, as it is
+											// with reservation on.
 											if (pozycja.UslugaJednorazowa || towar != 0)
 											{
-												if (!pozycja.UslugaJednorazowa && towarRodzaj != 2 && status != tmp)
+												if (!pozycja.UslugaJednorazowa && towarRodzaj != 2 && newSuDocument.StatusDokumentu != InsERT.SubiektDokumentStatusEnum.gtaSubiektDokumentStatusWRealizacji)
 												{
 													// Stock is read once per merge run, for the
 													// warehouse Subiekt currently has selected.
