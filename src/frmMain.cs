@@ -2254,7 +2254,7 @@ namespace SumatorZK
 			DataGridTableStyle ts1 = new DataGridTableStyle();
 			DataGridColumnStyle cs;
 			RegistryKey registryKey = null;
-			int a = 0;
+			int size = 0;
 			
 			// Column widths and row height come from the user's registry key. The numbers given
 			// are the defaults when nothing is saved.
@@ -2279,9 +2279,9 @@ namespace SumatorZK
 			// data
 			
 			cs = new DateColumn(gv, gv.Font);
-			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column1", 70).ToString(), out a)))
+			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column1", 70).ToString(), out size)))
 			{
-				cs.Width = a;
+				cs.Width = size;
 			}
 			((DateColumn) cs).ListNumber = gv.dataView.Table.Columns.IndexOf("dok_DataWyst");
 			cs.MappingName = "dok_DataWyst";
@@ -2293,9 +2293,9 @@ namespace SumatorZK
 			// numer
 			
 			cs = new Sirius.TextColumn(gv, gv.Font);
-			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column2", 120).ToString(), out a)))
+			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column2", 120).ToString(), out size)))
 			{
-				cs.Width = a;
+				cs.Width = size;
 			}
 			((TextColumn) cs).ListNumber = gv.dataView.Table.Columns.IndexOf("dok_NrPelny");
 			cs.MappingName = "dok_NrPelny";
@@ -2306,9 +2306,9 @@ namespace SumatorZK
 			// obcy
 			
 			cs = new Sirius.TextColumn(gv, gv.Font);
-			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("NrPelnyOryg", 120).ToString(), out a)))
+			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("NrPelnyOryg", 120).ToString(), out size)))
 			{
-				cs.Width = a;
+				cs.Width = size;
 			}
 			((TextColumn) cs).ListNumber = gv.dataView.Table.Columns.IndexOf("dok_NrPelnyOryg");
 			cs.MappingName = "dok_NrPelnyOryg";
@@ -2319,9 +2319,9 @@ namespace SumatorZK
 			// odbiorca
 			
 			cs = new Sirius.TextColumn(gv, gv.Font);
-			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column3", 160).ToString(), out a)))
+			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column3", 160).ToString(), out size)))
 			{
-				cs.Width = a;
+				cs.Width = size;
 			}
 			((TextColumn) cs).ListNumber = gv.dataView.Table.Columns.IndexOf("adrh_Nazwa");
 			cs.MappingName = "adrh_Nazwa";
@@ -2332,9 +2332,9 @@ namespace SumatorZK
 			// NIP
 
 			cs = new Sirius.TextColumn(gv, gv.Font);
-			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column4", 80).ToString(), out a)))
+			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column4", 80).ToString(), out size)))
 			{
-				cs.Width = a;
+				cs.Width = size;
 			}
 			((TextColumn) cs).ListNumber = gv.dataView.Table.Columns.IndexOf("adrh_NIP");
 			cs.MappingName = "adrh_NIP";
@@ -2345,9 +2345,9 @@ namespace SumatorZK
 			// wartość
 			
 			cs = new Sirius.TextColumn(gv, gv.Font);
-			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column5", 80).ToString(), out a)))
+			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column5", 80).ToString(), out size)))
 			{
-				cs.Width = a;
+				cs.Width = size;
 			}
 			((TextColumn) cs).ListNumber = gv.dataView.Table.Columns.IndexOf("dok_WartBrutto");
 			cs.MappingName = "dok_WartBrutto";
@@ -2360,9 +2360,9 @@ namespace SumatorZK
 			// Uwagi
 			
 			cs = new Sirius.TextColumn(gv, gv.Font);
-			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column7", 150).ToString(), out a)))
+			if ((registryKey != null) && (int.TryParse(registryKey.GetValue("Column7", 150).ToString(), out size)))
 			{
-				cs.Width = a;
+				cs.Width = size;
 			}
 			((TextColumn) cs).ListNumber = gv.dataView.Table.Columns.IndexOf("dok_Uwagi");
 			cs.MappingName = "dok_Uwagi";
@@ -2374,9 +2374,9 @@ namespace SumatorZK
 			
 			cs = new Sirius.ImageColumn(myResultGrid, myImageList);
 			if ((registryKey != null) && 
-			    (int.TryParse(registryKey.GetValue("Column6", 100).ToString(), out a)))
+			    (int.TryParse(registryKey.GetValue("Column6", 100).ToString(), out size)))
 			{
-				cs.Width = a;
+				cs.Width = size;
 			}
 			((ImageColumn) cs).ListNumber = myResultGrid.dataView.Table.Columns.IndexOf("w_Status");
 			cs.MappingName = "w_Status";
@@ -2386,9 +2386,9 @@ namespace SumatorZK
 
 			// wysokość wiersza
 			
-			if (registryKey != null && int.TryParse(registryKey.GetValue("RowHeight", (int) (this.Font.GetHeight() * 1.25) * gv.RowLines).ToString(), out a))
+			if (registryKey != null && int.TryParse(registryKey.GetValue("RowHeight", (int) (this.Font.GetHeight() * 1.25) * gv.RowLines).ToString(), out size))
 			{
-				gv.RowHeight = a;
+				gv.RowHeight = size;
 			}
 			if (registryKey != null)
 			{
