@@ -25,35 +25,35 @@ namespace SumatorZK
         /// </summary>
         public static void TextBox_KeyPress(Object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            bool SupressKey = false;
+            bool SuppressKey = false;
             switch (e.KeyChar)
             {
                 case '\'':                      // Apostrofy
-                    SupressKey = true;
+                    SuppressKey = true;
                     break;
                 case '%':                       // Procenty
-                    SupressKey = true;
+                    SuppressKey = true;
                     break;
                 case '[':
-                    SupressKey = true;
+                    SuppressKey = true;
                     break;
                 case ';':
-                    SupressKey = true;
+                    SuppressKey = true;
                     break;
             }
-            e.Handled = SupressKey;
+            e.Handled = SuppressKey;
         }
 
         public static void Long_KeyPress(Object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            bool SupressKey = false;
+            bool SuppressKey = false;
             // Allows only digits and backspace (char 8); the minus sign is rejected, so only
             // non-negative numbers can be typed.
             if ((e.KeyChar < '0' && e.KeyChar != (char)8) || e.KeyChar > '9')
             {
-                SupressKey = true;
+                SuppressKey = true;
             }
-            e.Handled = SupressKey;
+            e.Handled = SuppressKey;
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace SumatorZK
         /// </summary>
         public static void Double_KeyPress(Object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            bool SupressKey = false;
+            bool SuppressKey = false;
             string sDouble = ((TextBox)sender).Text.Trim();
             double dDouble = 0;
 
@@ -111,13 +111,13 @@ namespace SumatorZK
                         {
 							if (!Double.TryParse(sDouble, out dDouble))
                             {
-                                SupressKey = true;
+                                SuppressKey = true;
                             }
                         }
                     }
                     else
                     {
-                        SupressKey = true;
+                        SuppressKey = true;
                     }
                     break;
                 case '.':
@@ -127,7 +127,7 @@ namespace SumatorZK
                         {
 							if (!Double.TryParse(sDouble, out dDouble))
                             {
-                                SupressKey = true;
+                                SuppressKey = true;
                             }
                             else
                             {
@@ -142,17 +142,17 @@ namespace SumatorZK
                     }
                     else
                     {
-                        SupressKey = true;
+                        SuppressKey = true;
                     }
                     break;
                 default:
                     if ((e.KeyChar < '0' && e.KeyChar != (char)8) || e.KeyChar > '9')
                     {
-                        SupressKey = true;
+                        SuppressKey = true;
                     }
                     break;
             }
-            e.Handled = SupressKey;
+            e.Handled = SuppressKey;
         }
 
         /// <summary>
