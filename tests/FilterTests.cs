@@ -23,7 +23,7 @@ namespace SumatorZK.Tests
 			{
 				form.Period(9);
 				form.Tick("ZK 4");
-				TestMain.Answering(() => form.Click("mnFilter"), f =>
+				TestMain.Answering(() => form.ClickItem("mnFilter"), f =>
 				{
 					TextBox customer = TestMain.Control<TextBox>(f, "txtKontrahent");
 					Assert.True(Refused(customer, '\''));
@@ -35,10 +35,10 @@ namespace SumatorZK.Tests
 					TestMain.Control<TextBox>(f, "txtWartosc").Text = "150";
 					TestMain.Press(f, "cmdOK");
 				});
-				Assert.Equal(new[] { "ZK 4" }, form.Shown());
-				Assert.Equal(new[] { "0" }, form.Shown("w_IsSelect"));
+				Assert.Equal(new[] { "ZK 4" }, form.ShownValues());
+				Assert.Equal(new[] { "0" }, form.ShownValues("w_IsSelect"));
 
-				TestMain.Answering(() => form.Click("tbFilter"), f =>
+				TestMain.Answering(() => form.ClickItem("tbFilter"), f =>
 				{
 					Assert.Equal("Jask", TestMain.Control<TextBox>(f, "txtKontrahent").Text);
 					TestMain.Control<TextBox>(f, "txtKontrahent").Text = string.Empty;
@@ -49,20 +49,20 @@ namespace SumatorZK.Tests
 					TestMain.Control<ComboBox>(f, "cmbZsumowane").Text = "nie";
 					TestMain.Press(f, "cmdOK");
 				});
-				Assert.Equal(new[] { "ZK 2", "ZK 3" }, form.Shown());
+				Assert.Equal(new[] { "ZK 2", "ZK 3" }, form.ShownValues());
 
-				TestMain.Answering(() => form.Click("mnFilter"), f => TestMain.Press(f, "cmdCancel"));
+				TestMain.Answering(() => form.ClickItem("mnFilter"), f => TestMain.Press(f, "cmdCancel"));
 				Assert.Equal(5, form.Grid.Count);
 				Assert.True(form.Field<ToolStripMenuItem>("mnDeleteFilter").Checked);
 
-				TestMain.Answering(() => form.Click("mnFilter"), f =>
+				TestMain.Answering(() => form.ClickItem("mnFilter"), f =>
 				{
 					Assert.Equal(string.Empty, TestMain.Control<TextBox>(f, "txtNumerDo").Text);
 					TestMain.Control<ComboBox>(f, "cmbZsumowane").Text = "tak";
 					TestMain.Press(f, "cmdOK");
 				});
-				Assert.Equal(new[] { "ZK 4" }, form.Shown());
-				form.Click("tbDeleteFilter");
+				Assert.Equal(new[] { "ZK 4" }, form.ShownValues());
+				form.ClickItem("tbDeleteFilter");
 				Assert.Equal(5, form.Grid.Count);
 			}
 		}

@@ -38,7 +38,7 @@ namespace SumatorZK.Tests
 				form.Period(9);
 				GridColumnStylesCollection columns = form.Grid.TableStyles[0].GridColumnStyles;
 				Assert.Equal(new[] { "", "Data", "Numer", "Numer oryginału", "Kontrahent", "NIP", "Wartość", "Uwagi", "Zsumowane" }, columns.Cast<DataGridColumnStyle>().Select(c => c.HeaderText));
-				Assert.Equal(new[] { "ZK 5", "ZK 1", "ZK 2" }, form.Shown().Take(3));
+				Assert.Equal(new[] { "ZK 5", "ZK 1", "ZK 2" }, form.ShownValues().Take(3));
 				MethodInfo format = typeof(Sirius.TextColumn).GetMethod("FormatValue", BindingFlags.Instance | BindingFlags.NonPublic);
 				Assert.Equal(1234.5m.ToString("#,##0.00"), format.Invoke(columns[6], new object[] { 1234.5m }));
 				Assert.Equal("01-02-2026", format.Invoke(columns[1], new object[] { new DateTime(2026, 2, 1) }));
@@ -67,21 +67,21 @@ namespace SumatorZK.Tests
 			{
 				form.Period(9);
 				Assert.Equal(new[] { "&1 Data", "&Rosnąco" }, Checked(form));
-				form.Click("mnKontrahent");
-				Assert.Equal(new[] { "Anna Nowak", "Hurtownia Zefir Sp. z o.o.", "Jaskółka Filia Gdańsk", "Sklep Jaskółka", "Zefir s.c." }, form.Shown("adrh_Nazwa"));
+				form.ClickItem("mnKontrahent");
+				Assert.Equal(new[] { "Anna Nowak", "Hurtownia Zefir Sp. z o.o.", "Jaskółka Filia Gdańsk", "Sklep Jaskółka", "Zefir s.c." }, form.ShownValues("adrh_Nazwa"));
 				Assert.Equal(new[] { "&4 Kontrahent", "&Rosnąco" }, Checked(form));
-				form.Click("mnMalejaco");
-				Assert.Equal("Zefir s.c.", form.Shown("adrh_Nazwa")[0]);
+				form.ClickItem("mnMalejaco");
+				Assert.Equal("Zefir s.c.", form.ShownValues("adrh_Nazwa")[0]);
 				Assert.Equal(new[] { "&4 Kontrahent", "&Malejąco" }, Checked(form));
-				form.Click("mnWartosc");
-				Assert.Equal(new[] { "615,00", "184,50", "184,50", "147,60", "49,20" }, form.Shown("dok_WartBrutto").Select(v => decimal.Parse(v).ToString("0.00")));
+				form.ClickItem("mnWartosc");
+				Assert.Equal(new[] { "615,00", "184,50", "184,50", "147,60", "49,20" }, form.ShownValues("dok_WartBrutto").Select(v => decimal.Parse(v).ToString("0.00")));
 				Assert.Equal(new[] { "&6 Wartość", "&Malejąco" }, Checked(form));
 				Mouse(form, MouseButtons.Left, -1, 5);
 				Assert.Equal(new[] { "&5 NIP", "&Rosnąco" }, Checked(form));
-				Assert.Equal(new[] { "", "526-000-12-46", "526-000-12-46", "777-000-23-45", "777-000-23-45" }, form.Shown("adrh_NIP"));
+				Assert.Equal(new[] { "", "526-000-12-46", "526-000-12-46", "777-000-23-45", "777-000-23-45" }, form.ShownValues("adrh_NIP"));
 				Mouse(form, MouseButtons.Left, -1, 5);
 				Assert.Equal(new[] { "&5 NIP", "&Malejąco" }, Checked(form));
-				Assert.Equal("777-000-23-45", form.Shown("adrh_NIP")[0]);
+				Assert.Equal("777-000-23-45", form.ShownValues("adrh_NIP")[0]);
 			}
 		}
 
@@ -94,31 +94,31 @@ namespace SumatorZK.Tests
 				form.Period(9);
 				Mouse(form, MouseButtons.Left, 1, 0);
 				Mouse(form, MouseButtons.Left, 2, 2);
-				Assert.Equal(new[] { "0", "1", "0", "0", "0" }, form.Shown("w_IsSelect"));
+				Assert.Equal(new[] { "0", "1", "0", "0", "0" }, form.ShownValues("w_IsSelect"));
 				form.Grid.CurrentRowIndex = 3;
 				typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.Grid, new object[] { new KeyEventArgs(Keys.Space) });
-				Assert.Equal(new[] { "0", "1", "0", "1", "0" }, form.Shown("w_IsSelect"));
+				Assert.Equal(new[] { "0", "1", "0", "1", "0" }, form.ShownValues("w_IsSelect"));
 
-				TestMain.Answering(() => form.Click("mnFilter"), f =>
+				TestMain.Answering(() => form.ClickItem("mnFilter"), f =>
 				{
 					TestMain.Control<TextBox>(f, "txtKontrahent").Text = "Jaskółka";
 					TestMain.Press(f, "cmdOK");
 				});
-				form.Click("mnZaznaczWszystkie");
-				Assert.Equal(new[] { "1", "1" }, form.Shown("w_IsSelect"));
-				form.Click("mnDeleteFilter");
-				Assert.Equal(new[] { "0", "0", "0", "0", "0" }, form.Shown("w_IsSelect"));
-				form.Click("mnZaznaczWszystkie");
-				form.Click("mnOdznaczWszystkie");
-				Assert.Equal(new[] { "0", "0", "0", "0", "0" }, form.Shown("w_IsSelect"));
+				form.ClickItem("mnZaznaczWszystkie");
+				Assert.Equal(new[] { "1", "1" }, form.ShownValues("w_IsSelect"));
+				form.ClickItem("mnDeleteFilter");
+				Assert.Equal(new[] { "0", "0", "0", "0", "0" }, form.ShownValues("w_IsSelect"));
+				form.ClickItem("mnZaznaczWszystkie");
+				form.ClickItem("mnOdznaczWszystkie");
+				Assert.Equal(new[] { "0", "0", "0", "0", "0" }, form.ShownValues("w_IsSelect"));
 
 				form.Grid.CurrentRowIndex = 2;
-				form.Click("mnZaznaczDlaKontrahenta");
-				Assert.Equal(new[] { "0", "1", "1", "0", "0" }, form.Shown("w_IsSelect"));
+				form.ClickItem("mnZaznaczDlaKontrahenta");
+				Assert.Equal(new[] { "0", "1", "1", "0", "0" }, form.ShownValues("w_IsSelect"));
 				Mouse(form, MouseButtons.Right, 3, 3);
 				Assert.Equal(3, form.Grid.CurrentRowIndex);
 				form.Field<ContextMenuStrip>("myContextMenu").Items[0].PerformClick();
-				Assert.Equal(new[] { "0", "0", "0", "1", "0" }, form.Shown("w_IsSelect"));
+				Assert.Equal(new[] { "0", "0", "0", "1", "0" }, form.ShownValues("w_IsSelect"));
 			}
 		}
 
@@ -132,7 +132,7 @@ namespace SumatorZK.Tests
 				form.Bounds = new Rectangle(40, 50, 900, 420);
 				form.Grid.TableStyles[0].GridColumnStyles[4].Width = 222;
 				form.Grid.RowHeight = 30;
-				form.Click("mnZakoncz");
+				form.ClickItem("mnZakoncz");
 				Assert.False(form.Visible);
 				object connection = form.Field<object>("_connection");
 				Assert.Equal(System.Data.ConnectionState.Closed, connection.GetType().GetProperty("State").GetValue(connection));

@@ -75,7 +75,7 @@ namespace SumatorZK.Tests
 			get { return Field<Sirius.GridView>("myResultGrid"); }
 		}
 
-		public void Click(string menuItem)
+		public void ClickItem(string menuItem)
 		{
 			Field<ToolStripItem>(menuItem).PerformClick();
 			Application.DoEvents();
@@ -88,7 +88,7 @@ namespace SumatorZK.Tests
 		}
 
 		/// <summary>Values of a column of the shown (filtered, sorted) rows; numbers without their year.</summary>
-		public List<string> Shown(string column = "dok_NrPelny")
+		public List<string> ShownValues(string column = "dok_NrPelny")
 		{
 			return Enumerable.Range(0, Grid.Count).Select(i => Grid.dataView[i][column].ToString()).Select(v => (column == "dok_NrPelny") ? v.Split('/')[0] : v).ToList();
 		}

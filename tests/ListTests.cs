@@ -24,13 +24,13 @@ namespace SumatorZK.Tests
 			Db.Execute("UPDATE dok__Dokument SET dok_DstNrPelny = 'SumatorZK FS 9' WHERE dok_Id = 4");
 			using (TestMain form = TestMain.Open())
 			{
-				Assert.Equal(new[] { "ZK 3", "ZK 4" }, form.Shown());
+				Assert.Equal(new[] { "ZK 3", "ZK 4" }, form.ShownValues());
 				Assert.Equal(Range(DateTime.Today, DateTime.Today), Label(form));
 				form.Period(9);
 				// Neither ZK 6 (status 8) nor the invoice.
-				Assert.Equal(new[] { "ZK 5", "ZK 1", "ZK 2", "ZK 3", "ZK 4" }, form.Shown());
-				Assert.Equal(new[] { "0", "0", "0", "0", "1" }, form.Shown("w_Status"));
-				Assert.Equal(new[] { "Anna Nowak", "Zefir s.c.", "Hurtownia Zefir Sp. z o.o.", "Sklep Jaskółka", "Jaskółka Filia Gdańsk" }, form.Shown("adrh_Nazwa"));
+				Assert.Equal(new[] { "ZK 5", "ZK 1", "ZK 2", "ZK 3", "ZK 4" }, form.ShownValues());
+				Assert.Equal(new[] { "0", "0", "0", "0", "1" }, form.ShownValues("w_Status"));
+				Assert.Equal(new[] { "Anna Nowak", "Zefir s.c.", "Hurtownia Zefir Sp. z o.o.", "Sklep Jaskółka", "Jaskółka Filia Gdańsk" }, form.ShownValues("adrh_Nazwa"));
 				Assert.Equal(string.Empty, Label(form));
 			}
 		}
@@ -57,7 +57,7 @@ namespace SumatorZK.Tests
 				Assert.Equal(Range(today.AddDays(-7), today), Label(form));
 				form.Period(6);
 				Assert.Equal(Range(today.AddDays(-30), today), Label(form));
-				Assert.Equal(new[] { "ZK 1", "ZK 2", "ZK 3", "ZK 4" }, form.Shown());
+				Assert.Equal(new[] { "ZK 1", "ZK 2", "ZK 3", "ZK 4" }, form.ShownValues());
 
 				TestMain.Answering(() => form.Period(8), f =>
 				{
@@ -66,13 +66,13 @@ namespace SumatorZK.Tests
 					TestMain.Press(f, "cmdOK");
 				});
 				Assert.Equal(Range(today.AddDays(-2), today.AddDays(-1)), Label(form));
-				Assert.Equal(new[] { "ZK 2" }, form.Shown());
+				Assert.Equal(new[] { "ZK 2" }, form.ShownValues());
 
 				// Cancel goes back to the previous choice and does not reload.
 				Db.Execute("UPDATE dok__Dokument SET dok_DataWyst = CURRENT_DATE - 2 WHERE dok_Id = 3");
 				TestMain.Answering(() => form.Period(7), f => TestMain.Press(f, "cmdCancel"));
 				Assert.Equal(8, form.Field<ToolStripComboBox>("tcmbOkres").SelectedIndex);
-				Assert.Equal(new[] { "ZK 2" }, form.Shown());
+				Assert.Equal(new[] { "ZK 2" }, form.ShownValues());
 
 				TestMain.Answering(() => form.Period(7), f =>
 				{
@@ -91,10 +91,10 @@ namespace SumatorZK.Tests
 			using (TestMain form = TestMain.Open())
 			{
 				form.Period(9);
-				TestMain.Answering(() => form.Click("mnParametry"), f => TestMain.Press(f, "cmdCancel"));
+				TestMain.Answering(() => form.ClickItem("mnParametry"), f => TestMain.Press(f, "cmdCancel"));
 				Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM adr__Ewid WHERE adr_Symbol = 'SumatorZK'"));
 
-				TestMain.Answering(() => form.Click("mnParametry"), f =>
+				TestMain.Answering(() => form.ClickItem("mnParametry"), f =>
 				{
 					ComboBox source = TestMain.Control<ComboBox>(f, "cmbKatZrodlowa");
 					Assert.Equal("< wszystkie >|Sklep internetowy|Telefoniczne|Zbiorcze", string.Join("|", source.Items.Cast<object>()));
@@ -103,11 +103,11 @@ namespace SumatorZK.Tests
 					TestMain.Control<CheckBox>(f, "checkNIP").Checked = true;
 					TestMain.Press(f, "cmdOK");
 				});
-				Assert.Equal(new[] { "ZK 5", "ZK 3" }, form.Shown());
+				Assert.Equal(new[] { "ZK 5", "ZK 3" }, form.ShownValues());
 				Assert.Equal(new[] { "-1 Telefoniczne Zbiorcze  1" }, Db.Column("SELECT adr_Id || ' ' || adr_Nazwa || ' ' || adr_NazwaPelna || ' ' || adr_Telefon || adr_Poczta" +
 				                                                                   " || adr_Gmina || adr_Faks || adr_NrDomu || adr_Skrytka || ' ' || adr_Powiat FROM adr__Ewid WHERE adr_Symbol = 'SumatorZK'"));
 
-				TestMain.Answering(() => form.Click("mnParametry"), f =>
+				TestMain.Answering(() => form.ClickItem("mnParametry"), f =>
 				{
 					Assert.Equal("Telefoniczne", TestMain.Control<ComboBox>(f, "cmbKatZrodlowa").Text);
 					Assert.True(TestMain.Control<CheckBox>(f, "checkNIP").Checked);
@@ -127,11 +127,11 @@ namespace SumatorZK.Tests
 			{
 				form.Period(9);
 				form.Grid.CurrentRowIndex = 3;
-				Assert.Equal("ZK 3", form.Shown()[form.Grid.CurrentRowIndex]);
+				Assert.Equal("ZK 3", form.ShownValues()[form.Grid.CurrentRowIndex]);
 				Db.Execute("UPDATE dok__Dokument SET dok_Status = 6 WHERE dok_Id = 6");
-				form.Click("mnOdswiez");
-				Assert.Equal(new[] { "ZK 5", "ZK 1", "ZK 6", "ZK 2", "ZK 3", "ZK 4" }, form.Shown());
-				Assert.Equal("ZK 3", form.Shown()[form.Grid.CurrentRowIndex]);
+				form.ClickItem("mnOdswiez");
+				Assert.Equal(new[] { "ZK 5", "ZK 1", "ZK 6", "ZK 2", "ZK 3", "ZK 4" }, form.ShownValues());
+				Assert.Equal("ZK 3", form.ShownValues()[form.Grid.CurrentRowIndex]);
 			}
 		}
 	}

@@ -39,7 +39,7 @@ namespace SumatorZK.Tests
 
 		static string[] Merge(TestMain form, string menuItem, params System.Action<Form>[] answers)
 		{
-			return TestMain.Answering(() => form.Click(menuItem), answers).ToArray();
+			return TestMain.Answering(() => form.ClickItem(menuItem), answers).ToArray();
 		}
 
 		/// <summary>Answers the open-file dialog with the named files of the user data folder.</summary>
@@ -92,9 +92,9 @@ namespace SumatorZK.Tests
 				Assert.Equal(new[] { "0:1:Transport\nDowóz do klienta\n49.41.19", "1:10:", "1:5:", "2:2:czarny" }, Positions("dok_KatId = 3 AND dok_OdbiorcaId = 1"));
 				Assert.Equal(NewNumber(2) + "|" + Number(3) + "|Jan Kowalski|6|147.60", NewOrder(2));
 				Assert.Equal(new[] { "SumatorZK", "SumatorZK", "SumatorZK", null }, Db.Column("SELECT dok_DstNrPelny FROM dok__Dokument WHERE dok_Id <= 4 ORDER BY dok_Id"));
-				form.Click("mnNumer");
+				form.ClickItem("mnNumer");
 				Assert.Equal(new[] { "ZK 1 1 Zefir s.c.", "ZK 2 1 Hurtownia Zefir Sp. z o.o.", "ZK 3 1 Sklep Jaskółka", "ZK 4 0 Jaskółka Filia Gdańsk", "ZK 5 0 Anna Nowak",
-				                     "ZK 7 0 Hurtownia Zefir Sp. z o.o.", "ZK 8 0 Sklep Jaskółka" }, form.Shown("dok_Nr").Select((n, i) => "ZK " + n + " " + form.Shown("w_Status")[i] + " " + form.Shown("adrh_Nazwa")[i]));
+				                     "ZK 7 0 Hurtownia Zefir Sp. z o.o.", "ZK 8 0 Sklep Jaskółka" }, form.ShownValues("dok_Nr").Select((n, i) => "ZK " + n + " " + form.ShownValues("w_Status")[i] + " " + form.ShownValues("adrh_Nazwa")[i]));
 			}
 		}
 
@@ -205,7 +205,7 @@ namespace SumatorZK.Tests
 				Assert.Equal(4, Positions("dok_KatId = 3 AND dok_OdbiorcaId = 1").Length);
 				Assert.Equal(0L, Db.Scalar("SELECT COUNT(*) FROM dok__Dokument WHERE dok_Id IN (1, 2)"));
 				Assert.Empty(Directory.GetFiles(ControlTools.GetUserDataPath(), "*.xml"));
-				Assert.Equal(new[] { "ZK 5", "ZK 3", "ZK 4", NewNumber(1).Split('/')[0] }, form.Shown());
+				Assert.Equal(new[] { "ZK 5", "ZK 3", "ZK 4", NewNumber(1).Split('/')[0] }, form.ShownValues());
 			}
 		}
 
